@@ -1,0 +1,7 @@
+namespace ComponentBIM
+{
+    public class Constants
+    {
+        public static string m_sApplicationName = "ComponentBIM";
+    }
+}
