@@ -4,7 +4,7 @@ using Autodesk.Revit.UI;
 namespace ComponentBIM.Palette
 {
     /// <summary>
-    /// Revit 加载的插件：建“设计平台”面板，并创建接收平台请求的隐藏窗体。
+    /// The add-in that Revit loads.
     /// </summary>
     public class BIMRibbon : IExternalApplication
     {
@@ -36,9 +36,6 @@ namespace ComponentBIM.Palette
         }
     }
 
-    /// <summary>
-    /// 设计平台\连接设计平台
-    /// </summary>
     public class ConnectDesignPlatform : IExternalCommand
     {
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)

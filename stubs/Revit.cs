@@ -1,5 +1,4 @@
-// Stand-in for Revit and the design platform, hosts no machine here has: loads the add-in, then reads stdin
-// lines, `panel\button` to click a button, `type|path|remote|fileId|ver` to send a request.
+// Stand-in for the hosts Revit and the design platform: loads the add-in, then clicks or sends what stdin says.
 using System;
 using System.IO;
 using System.Linq;
@@ -27,7 +26,6 @@ public static class Revit
             }
             catch (Exception e)
             {
-                // As Revit, report the add-in's error and go on.
                 Console.WriteLine("error: " + e.GetBaseException().Message);
             }
         }
