@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -21,33 +22,33 @@ public class AddInTests
 
     public AddInTests() { Revit.Click("设计平台\\连接设计平台"); }
 
+    // Sends as the platform does and returns what Revit printed; "~" is the test folder.
     static string Send(string sRequest, int cbData = 4160)
     {
         StringWriter output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
-        try { Revit.Send(sRequest, cbData); } finally { Console.SetOut(console); }
-        return output.ToString().Trim();
+        try { Revit.Send(sRequest.Replace("~", ms_Dir), cbData); } finally { Console.SetOut(console); }
+        return output.ToString().Trim().Replace(ms_Dir, "~");
     }
 
     [Fact]
     public void OpensFileAndFetchesRemoteOne()
     {
-        string sFetched = ms_Dir + "new/b.rvt";
-        Assert.Equal("OpenAndActivateDocument: " + ms_Dir + "a.rvt", Send("1|" + ms_Dir + "a.rvt"));
-        Assert.Equal("OpenAndActivateDocument: " + sFetched, Send("25|" + sFetched + "|" + ms_Dir + "b.rvt"));
-        Assert.Equal("b", File.ReadAllText(sFetched));
+        Assert.Equal("OpenAndActivateDocument: ~a.rvt", Send("1|~a.rvt"));
+        Assert.Equal("OpenAndActivateDocument: ~new/b.rvt", Send("25|~new/b.rvt|~b.rvt"));
+        Assert.Equal("b", File.ReadAllText(ms_Dir + "new/b.rvt"));
     }
 
     [Fact]
     public void RefusesUntilConnectedAndIgnoresShortOrUnlisted()
     {
         BIMRibbon.mRevitApplication = null;
-        Assert.Equal("ComponentBIM: 请首先点击“设计平台\\连接设计平台”！", Send("1|" + ms_Dir + "a.rvt"));
+        Assert.Equal("ComponentBIM: 请首先点击“设计平台\\连接设计平台”！", Send("1|~a.rvt"));
         Revit.Click("设计平台\\连接设计平台");
-        Assert.StartsWith("OpenAndActivateDocument", Send("1|" + ms_Dir + "a.rvt"));
-        Assert.Equal("", Send("1|" + ms_Dir + "a.rvt", 4159));
-        Assert.Equal("", Send("99|" + ms_Dir + "a.rvt"));
+        Assert.Equal("OpenAndActivateDocument: ~a.rvt", Send("1|~a.rvt"));
+        Assert.Equal("", Send("1|~a.rvt", 4159));
+        Assert.Equal("", Send("99|~a.rvt"));
     }
 
     [Fact]
@@ -65,5 +66,27 @@ public class AddInTests
         };
         Send("41");
         Assert.Equal("正在研发中！", shown);
+    }
+
+    [Fact]
+    public void PacksModelReplacingOldPackageAndProject()
+    {
+        Send("6|~a.rvt||7|2");
+        Send("6|~a.rvt||7|2");
+        Send("5|~a.rvt||7|2");
+        using (ZipArchive model = ZipFile.OpenRead(ms_Dir + "a_7_2.zip"), project = ZipFile.OpenRead(ms_Dir.TrimEnd('/') + "_7_2.zip"))
+        {
+            Assert.Equal("a.rvt", model.Entries.Single().FullName);
+            Assert.NotNull(project.GetEntry("a.rvt"));
+            Assert.NotNull(project.GetEntry("b.rvt"));
+        }
+    }
+
+    [Fact]
+    public void ComparesModelsAlsoAfterPack()
+    {
+        Send("6|~b.rvt||1|1");
+        Assert.Equal("ComponentBIM: 两个模型重复！", Send("13|~a.rvt|~c.rvt"));
+        Assert.Equal("ComponentBIM: 两个模型不重复！", Send("13|~a.rvt|~b.rvt"));
     }
 }
