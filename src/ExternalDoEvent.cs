@@ -25,8 +25,10 @@ namespace ComponentBIM.Palette
                 if (nType == 5)
                     ZipFile.CreateFromDirectory(sPack, sZip);
                 else
+                    using (Stream model = File.OpenRead(sFile))
                     using (ZipArchive zip = ZipFile.Open(sZip, ZipArchiveMode.Create))
-                        zip.CreateEntryFromFile(sFile, Path.GetFileName(sFile));
+                    using (Stream entry = zip.CreateEntry(Path.GetFileName(sFile)).Open())
+                        model.CopyTo(entry);
             }
             else
             {
