@@ -23,8 +23,7 @@ namespace ComponentBIM.Palette
 
            m_RvtOpt = new ComponentBIM.Tools.RvtWorkOperate();
            // One handler and one event are created per form, and every request reuses them.
-           ExternalDoEvent tempHandler = new ExternalDoEvent();
-           this.mExEvent = Autodesk.Revit.UI.ExternalEvent.Create(tempHandler);     
+           this.mExEvent = Autodesk.Revit.UI.ExternalEvent.Create(new ExternalDoEvent());     
         }
 
         /// <summary>
@@ -77,12 +76,8 @@ namespace ComponentBIM.Palette
                         break;
                     }
 
-                    COPYDATASTRUCT mystr1 =new COPYDATASTRUCT();
-                    
                     // Get the COPYDATASTRUCT struct from lParam.
-                    
-                    Type mytype=mystr1.GetType();
-                    mystr1=(COPYDATASTRUCT)m.GetLParam(mytype);
+                    COPYDATASTRUCT mystr1 = (COPYDATASTRUCT)m.GetLParam(typeof(COPYDATASTRUCT));
 
                     // A zero pointer or a buffer shorter than DCOperateData is dropped silently,
                     // so the copy never reads past what the sender supplied.
