@@ -77,22 +77,22 @@ namespace ComponentBIM.Palette
                     }
 
                     // Get the COPYDATASTRUCT struct from lParam.
-                    COPYDATASTRUCT mystr1 = (COPYDATASTRUCT)m.GetLParam(typeof(COPYDATASTRUCT));
+                    COPYDATASTRUCT copyData = (COPYDATASTRUCT)m.GetLParam(typeof(COPYDATASTRUCT));
 
                     // A zero pointer or a buffer shorter than DCOperateData is dropped silently,
                     // so the copy never reads past what the sender supplied.
-                    if (mystr1.lpData == 0 || mystr1.cbData < System.Runtime.InteropServices.Marshal.SizeOf(typeof(DCOperateData)))
+                    if (copyData.lpData == 0 || copyData.cbData < System.Runtime.InteropServices.Marshal.SizeOf(typeof(DCOperateData)))
                     {
                         break;
                     }
 
-                    DCOperateData mc=(DCOperateData)System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)mystr1.lpData,typeof(DCOperateData));
+                    DCOperateData mc=(DCOperateData)System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)copyData.lpData,typeof(DCOperateData));
 
-                    int Type = mc.nOptType;
+                    int nOptType = mc.nOptType;
                     string sFileName = ComponentBIM.Utils.RevitFunction.Chars2string(mc.sPathName);
 
                     // Unlisted operation types are ignored.
-                    switch (Type)
+                    switch (nOptType)
                     {
                         case 1:
                             {
